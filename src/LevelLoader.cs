@@ -17,8 +17,9 @@ public class LevelLoader : MonoBehaviour {
 	{
 		if (AutoStartTime > 0) {
 			m_Time += Time.deltaTime;
-			// Keeps firing every frame after the timeout, since m_Time is never reset.
+			// Fires once: clearing AutoStartTime stops the countdown after the timeout.
 			if (m_Time > AutoStartTime) {
+				AutoStartTime = 0;
 				Game.Singleton.FadeLoadLevel (LevelName);
 			}
 		}

@@ -178,7 +178,7 @@ public class Player : MonoBehaviour
         }
         if (!m_IsDead)
         {
-            float h, v;
+            float h = 0, v = 0;
             if (IsUsingRecord)
             {
                 byte hp;
@@ -230,7 +230,10 @@ public class Player : MonoBehaviour
                     m_OpRecord.Enqueue(transform.position.x);
                     m_OpRecord.Enqueue(transform.position.z);
                 }
-
+            }
+            // Recorded inputs drive a replay through the same facing and velocity code as live input.
+            if (IsUsingRecord || Game.Singleton.IsMainPlayer(this) && !Game.Singleton.IsGameOver)
+            {
                 m_Mecanim.SetFloat("Vx", Mathf.Max(Mathf.Abs(h), Mathf.Abs(v)) * Speed);
 
                 m_Toward = Vector3.zero;

@@ -149,7 +149,7 @@ public class Totem : MonoBehaviour
             Fireball fb = ball.GetComponent<Fireball>();
             Vector3 bPos = bs.ElementAt(m_Ran.Next(0, bsLen)).position;
             float dis = Vector3.Distance(FireballExit.position, bPos);
-            float time = fb.Speed / dis;
+            float time = dis / fb.Speed;
             fb.Dest = bPos + velocity * time;
             yield return new WaitForSeconds(FireballGap);
         }
