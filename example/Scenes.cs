@@ -163,7 +163,7 @@ public static partial class Host
                 at(make("Marker0", coins.transform), -0.5f, 0.5f, 0);
                 at(make("Marker1", coins.transform), 0.5f, 0.5f, 0);
                 GameObject deco = make("Deco", g.transform);
-                add<RandomShowOneChild>(deco).Chance = new[] { 1f, 3f };
+                add<RandomShowOneChild>(deco).Chance = new[] { 1f, 9f };
                 make("DecoA", deco.transform).SetActive(false);
                 make("DecoB", deco.transform).SetActive(false);
             }),

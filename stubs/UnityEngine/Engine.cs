@@ -35,6 +35,11 @@ namespace UnityEngine
         /// <summary>Forgets every scene, asset, object and device state, as a fresh start of the program.</summary>
         public static void Reset()
         {
+            foreach (GameObject g in s_Objects)
+            {
+                g.m_Destroyed = true;
+                g.m_Components.ForEach(c => c.m_Destroyed = true);
+            }
             s_Objects.Clear();
             s_Scenes.Clear();
             s_Resources.Clear();
