@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -207,5 +211,187 @@ public class JobTests : GameTest
         Run("click ScorePanel(Clone)/OK\nframes 1");
         Assert.NotEmpty(PlayerPrefs.GetString("record"));
         Assert.Equal("patchUI_ static_", Engine.SceneName);
+    }
+
+    [Fact]
+    public void J10_AGhostReplaysTheSavedRunOnItsSeedWithItsInputsAndHpChanges()
+    {
+        Play();
+        Dictionary<int, Vector3> run = new Dictionary<int, Vector3>();
+        Run("axis Horizontal 1\naxis Vertical -0.5");
+        for (int i = 0; i < 140; i++)
+        {
+            if (i == 70)
+                Run("axis Horizontal -0.5\naxis Vertical 1");
+            Engine.Frame();
+            run[G.Tick] = P1.transform.position;
+        }
+        Run("axis Horizontal 0\naxis Vertical 0");
+        Engine.Contact(P1.gameObject, WaitForBoard("Arrow").transform.GetChild(0).gameObject);
+        int hitTick = G.Tick, seed = G.ForceLevelSeed;
+        EndRun();
+
+        Run("load 0\nframes 3\nclick Ghost\nframes 2");
+        Player ghost = Find("Ghost").GetComponent<Player>();
+        Assert.Null(Find("Player"));
+        Assert.Same(ghost, G.MainPlayer);
+        Assert.Equal(seed, G.ForceLevelSeed);
+        Assert.NotNull(ghost.RtHP);
+        Vector3 at;
+        for (int i = 0; i < 145; i++)
+        {
+            Engine.Frame();
+            if (run.TryGetValue(G.Tick, out at))
+                Assert.Equal(new[] { at.x, at.z }, new[] { ghost.transform.position.x, ghost.transform.position.z });
+        }
+        Assert.True(Until(() => G.Tick == hitTick + 1));
+        Assert.Equal(6, ghost.HP);
+
+        Run("load 0\nframes 3\nclick Race\nframes 2");
+        Assert.True(G.IsMainPlayer(P1));
+        Assert.False(G.IsMainPlayer(G.GhostP2));
+        Assert.Null(G.GhostP2.RtHP);
+        Assert.Equal(seed, G.ForceLevelSeed);
+
+        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+        free.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
+        free.Stop();
+        using (HttpListener server = new HttpListener())
+        {
+            server.Prefixes.Add(url);
+            server.Start();
+            byte[] zipped = Convert.FromBase64String(PlayerPrefs.GetString("record"));
+            server.BeginGetContext(r =>
+            {
+                HttpListenerResponse response = server.EndGetContext(r).Response;
+                response.OutputStream.Write(zipped, 0, zipped.Length);
+                response.Close();
+            }, null);
+            PlayerPrefs.DeleteAll();
+            Run("load 0\nframes 3\nclick Ghost\nframes 1");
+            Find("Ghost").GetComponent<Player>().RecordFile = url + "record";
+            Assert.True(Until(() =>
+            {
+                Thread.Sleep(2);
+                return G.LevelObj && G.MainPlayer == Find("Ghost").GetComponent<Player>() && Time.timeScale == 1;
+            }, 1000));
+            Assert.Equal(seed, G.ForceLevelSeed);
+        }
+
+        Run("load 0\nframes 3\nclick Ghost\nframes 90");
+        Assert.False(G.LevelObj);
+        Run("frames 15");
+        Assert.True(G.LevelObj);
+    }
+
+    [Fact]
+    public void J11_TheMenuShowsTheScoresAndTheBoxAndItsStartButtonFadesToTheTitle()
+    {
+        Run("frames 1");
+        G.HighScore = G.Score = 300;
+        Run("load patchUI\nframes 2");
+        Assert.Equal("300", Find("UICanvas/Score").GetComponent<Text>().text);
+        Assert.Equal("300", Find("UICanvas/HighScore").GetComponent<Text>().text);
+        Assert.NotNull(Find("UICanvas/NewHighIcon"));
+        Assert.True(Find("UICanvas/HaveNoBox").GetComponent<Toggle>().isOn);
+        Assert.Equal("Start", EventSystem.current.currentSelectedGameObject.name);
+
+        Run("axis Cancel 1\nframes 5");
+        Assert.NotNull(Find("UICanvas/QuitImg"));
+        Run("click Start\nframes 30");
+        Assert.Equal("patchUI", Engine.SceneName);
+        Run("axis Horizontal 1\nframes 1\naxis Horizontal 0\naxis Cancel 0\nframes 1");
+        Assert.Null(Find("UICanvas/QuitImg"));
+
+        Run("axis Cancel 1\nframes 1\naxis Cancel 0\nframes 1\naxis Cancel 1\nframes 1");
+        Assert.True(Engine.QuitRequested);
+        Transform camera = Find("Camera").transform;
+        Run("axis Cancel 0\nframes 1\nclick Start\nframes 20");
+        Assert.True(camera.position.z > -4);
+        Assert.True(Until(() => Engine.SceneName == "title", 20));
+    }
+
+    [Fact]
+    public void J12_CancelInPlayPausesAndASecondPressAfterReleaseFadesToTheMenu()
+    {
+        Play();
+        Run("axis Cancel 1\nframes 5");
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(Find("UICanvas/QuitImg"));
+        Run("axis Horizontal 1\nframes 1\naxis Horizontal 0");
+        Assert.Equal(1, Time.timeScale);
+        Assert.Null(Find("UICanvas/QuitImg"));
+
+        Run("frames 1\naxis Cancel 0\nframes 1\naxis Cancel 1\nframes 1\naxis Cancel 0\nframes 1\naxis Cancel 1\nframes 1");
+        Assert.Equal("game", Engine.SceneName);
+        Assert.True(Until(() => Engine.SceneName == "patchUI", 40));
+    }
+
+    [Fact]
+    public void J13_AFadePausesLoadsAtFullBlackSurvivesTheLoadAndResumesTime()
+    {
+        Run("frames 3");
+        G.FadeLoadLevel("patchUI");
+        Run("frames 20");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal("title", Engine.SceneName);
+        Assert.True(Until(() => Engine.SceneName == "patchUI", 10));
+        Assert.NotNull(Find("ScreenFader(Clone)"));
+        Assert.True(Until(() => Find("ScreenFader(Clone)") == null, 30));
+        Assert.Equal(1, Time.timeScale);
+
+        Run("click Start\nclick Start\nframes 1");
+        Assert.Equal(1, Engine.SceneObjects().Count(g => g.name == "ScreenFader(Clone)"));
+        Assert.True(Until(() => Engine.SceneName == "title" && Find("ScreenFader(Clone)") == null, 60));
+        Play();
+        ToOver();
+        Run("hit Player Exit");
+        Assert.True(Until(() => Engine.SceneName == "patchUI_ static_", 30));
+    }
+
+    [Fact]
+    public void J13_TheLevelLoaderTimeoutLoadsItsSceneOnce()
+    {
+        Play();
+        ToOver();
+        LevelLoader loader = Find("Exit").GetComponent<LevelLoader>();
+        Assert.True(Until(() => Find("ScreenFader(Clone)") != null, 3100));
+        Run("frames 5");
+        Assert.Equal(1, Engine.SceneObjects().Count(g => g.name == "ScreenFader(Clone)"));
+        Assert.True(Until(() => Engine.SceneName == "patchUI_ static_", 30));
+    }
+
+    [Fact]
+    public void J14_TheEndingRoomsDoorBoxSignCameraAndTimer()
+    {
+        Play();
+        ToOver();
+        Assert.Null(Find("Banner"));
+        Assert.True(Until(() => Find("Banner") != null, 30));
+        Quaternion free = Find("Camera").transform.rotation;
+        Run("put Player 3 0 0\nframes 20");
+        Assert.True(Quaternion.Angle(Find("Camera").transform.rotation, Quaternion.Euler(new Vector3(40, 0, 0)))
+            < Quaternion.Angle(free, Quaternion.Euler(new Vector3(40, 0, 0))));
+
+        Run("hit Player Sign\nframes 1");
+        Assert.NotNull(Find("Sign/Icon"));
+        Run("axis Submit 1\nframes 1\naxis Submit 0");
+        Assert.Equal(G.HighScore.ToString(), Find("SignCanvas/HighScorePanel(Clone)/LbHighScore").GetComponent<Text>().text);
+        Assert.Equal("Close", EventSystem.current.currentSelectedGameObject.name);
+        Run("leave Player Sign\nframes 1");
+        Assert.Null(Find("HighScorePanel(Clone)"));
+        Assert.Null(Find("Sign/Icon"));
+
+        Run("hit Player Door/Frame\nframes 1");
+        Assert.True(Find("Door").GetComponent<Animator>().GetBool("IsOpen"));
+        Assert.Null(Find("Door/DoorLight"));
+        Run("frames 15");
+        Assert.NotNull(Find("Door/DoorLight"));
+        Assert.False(Find("Door/Frame").GetComponent<Collider>().enabled);
+
+        Run("hit Player Box\nframes 10\nhit Box Chest\nframes 1");
+        Assert.Null(Find("Box"));
+        Assert.True(G.HaveBox && G.CurrHaveBox);
     }
 }
