@@ -299,6 +299,7 @@ public class JobTests : GameTest
 
         Run("axis Cancel 1\nframes 5");
         Assert.NotNull(Find("UICanvas/QuitImg"));
+        Assert.False(Engine.QuitRequested);
         Run("click Start\nframes 30");
         Assert.Equal("patchUI", Engine.SceneName);
         Run("axis Horizontal 1\nframes 1\naxis Horizontal 0\naxis Cancel 0\nframes 1");
@@ -319,6 +320,7 @@ public class JobTests : GameTest
         Run("axis Cancel 1\nframes 5");
         Assert.Equal(0, Time.timeScale);
         Assert.NotNull(Find("UICanvas/QuitImg"));
+        Assert.Null(Find("ScreenFader(Clone)"));
         Run("axis Horizontal 1\nframes 1\naxis Horizontal 0");
         Assert.Equal(1, Time.timeScale);
         Assert.Null(Find("UICanvas/QuitImg"));
