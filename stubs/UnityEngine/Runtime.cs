@@ -273,7 +273,6 @@ namespace UnityEngine
         public void SetTrigger(string name) { parameters[name] = true; }
         public void Play(string stateName) { m_State = stateName; }
 
-        public float GetFloat(string name) { return parameters.TryGetValue(name, out object v) ? (float)v : 0; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
     }
