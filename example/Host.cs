@@ -17,6 +17,7 @@ public static partial class Host
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
             Console.Write(Run(line));
+        PlayerPrefs.Save();
     }
 
     static float number(string s)
@@ -58,10 +59,17 @@ public static partial class Host
                     find(w[1]).transform.position = new Vector3(number(w[2]), number(w[3]), number(w[4]));
                     break;
                 case "hit":
-                    Engine.Contact(find(w[1]), find(w[2]));
-                    break;
                 case "leave":
-                    Engine.Separate(find(w[1]), find(w[2]));
+                    GameObject a = find(w[1]), b = find(w[2]);
+                    foreach (GameObject g in new[] { a, b })
+                    {
+                        if (g.GetComponent<Collider>() == null)
+                            return g.name + " has no collider: no contact\n";
+                    }
+                    if (w[0] == "hit")
+                        Engine.Contact(a, b);
+                    else
+                        Engine.Separate(a, b);
                     break;
                 case "click":
                     find(w[1]).GetComponent<Button>().onClick.Invoke();
@@ -75,9 +83,9 @@ public static partial class Host
                 case "load":
                     int index;
                     if (int.TryParse(w[1], out index))
-                        Application.LoadLevel(index);
+                        Engine.LoadScene(index);
                     else
-                        Application.LoadLevel(line.Substring(line.IndexOf(w[1])).Trim());
+                        Engine.LoadScene(line.Substring(line.IndexOf(w[1])).Trim());
                     Engine.Frame();
                     break;
                 case "show":

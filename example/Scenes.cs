@@ -143,7 +143,8 @@ public static partial class Host
     static GameObject level()
     {
         GameObject root = make("Level");
-        BoardLooper looper = add<BoardLooper>(root);
+        GameObject boards = make("Boards", root.transform);
+        BoardLooper looper = add<BoardLooper>(boards);
         looper.LoopDirection = Vector3.down;
         looper.NextSize = 3;
         looper.MinLoops = 8;
@@ -184,7 +185,7 @@ public static partial class Host
             }),
         };
         looper.Next = looper.RandomNext[1].gameObject;
-        looper.LevelChangeSpeeds = new[] { add<ObjScroller>(root), scroller("Bg", root, "Bgs/Bg0"), scroller("Wall", root, "Walls/Wall0") };
+        looper.LevelChangeSpeeds = new[] { add<ObjScroller>(boards), scroller("Bg", root, "Bgs/Bg0"), scroller("Wall", root, "Walls/Wall0") };
         return root;
     }
 

@@ -27,7 +27,7 @@ public class JobTests : GameTest
 
         Assert.Equal("game", Engine.SceneName);
         Assert.Equal(Game.PlayType.P1, G.GameType);
-        Assert.Equal("Level", G.LevelObj.name);
+        Assert.Equal("Level", G.LevelObj.transform.parent.name);
     }
 
     [Fact]
@@ -51,6 +51,10 @@ public class JobTests : GameTest
         Assert.Equal("3", Find("UICanvas/LbLevel").GetComponent<Text>().text);
         Assert.Equal(looper.LevelsSpeed.Evaluate(0.03f), looper.GetComponent<ObjScroller>().Velocity.y);
         Assert.InRange(Boards.Length, 1, looper.MinLoops);
+        Transform tile = looper.LevelChangeSpeeds[1].transform.Cast<Transform>().Last(), board = Boards.Last().transform;
+        float tileY = tile.position.y, boardY = board.position.y;
+        Run("frames 10");
+        Assert.Equal(board.position.y - boardY, tile.position.y - tileY, 4);
         foreach (Board b in Boards)
         {
             Assert.InRange(b.transform.position.x, looper.MinX + b.BoardWidth, looper.MaxX - b.BoardWidth);
@@ -64,9 +68,9 @@ public class JobTests : GameTest
         Play();
         Player p = P1;
         Rigidbody body = p.GetComponent<Rigidbody>();
-        Run("axis Horizontal 1\naxis Vertical 1\nframes 10");
+        Run("axis Horizontal 1\naxis Vertical -1\nframes 10");
         Assert.Equal(p.Speed, body.velocity.magnitude, 3);
-        Assert.True(p.transform.position.z > 0 && Find("DoubleCamera").transform.position.z > 0);
+        Assert.True(p.transform.position.z < 0 && Find("DoubleCamera").transform.position.z < 0);
         Assert.Equal(-p.transform.position.z * 0.1f, Find("UICanvas/PosBar").GetComponent<Slider>().value, 4);
 
         Run("axis Horizontal 0\naxis Vertical 0\ntouch 100 100\nframes 1\ntouch 100 80\nframes 2");

@@ -61,17 +61,18 @@ public class RuleTests : GameTest
     {
         Play();
         BoardLooper looper = G.LevelObj;
-        Transform scrolled = looper.LevelChangeSpeeds[1].transform;
+        ObjScroller scroller = looper.GetComponent<ObjScroller>();
+        float scrolled = 0;
         Board first = Boards[0];
-        Assert.True(Until(() => !first));
-        float start = scrolled.localPosition.y;
+        Assert.True(Until(() => !first || (scrolled += scroller.Velocity.y) < 0));
+        float start = scrolled;
         Assert.InRange(start, 5.6f, 6.2f);
 
         List<Board> seen = new List<Board>(Boards);
         Assert.True(Until(() =>
         {
             seen.AddRange(Boards.Except(seen));
-            return scrolled.localPosition.y > start + 2.5f * looper.NextSize;
+            return scrolled > start + 2.5f * looper.NextSize || (scrolled += scroller.Velocity.y) < 0;
         }));
         Assert.Equal(2, seen.Count(b => !b));
     }
@@ -133,7 +134,7 @@ public class RuleTests : GameTest
         Run("load 0\nframes 3\nclick Race\nframes 110");
         Player ghost = Find("Ghost").GetComponent<Player>();
         Assert.True(G.IsMainPlayer(P1) && !G.IsMainPlayer(ghost));
-        Assert.Same(ghost.transform.parent, G.LevelObj.transform.parent);
+        Assert.Single(Engine.SceneObjects(), g => g.name == "Level");
         Assert.Null(ghost.RtHP);
 
         Run("load 0\nframes 3\nclick Ghost\nframes 110");

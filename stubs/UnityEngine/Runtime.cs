@@ -24,7 +24,11 @@ namespace UnityEngine
     {
         public static void LoadLevel(int index) { Engine.s_PendingLoad = index; }
         public static void LoadLevel(string name) { Engine.s_PendingLoad = name; }
-        public static void Quit() { Engine.QuitRequested = true; }
+        public static void Quit()
+        {
+            Engine.QuitRequested = true;
+            PlayerPrefs.Save();
+        }
     }
 
     public static class Screen

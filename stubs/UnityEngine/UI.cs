@@ -92,9 +92,16 @@ namespace UnityEngine.UI
         public bool isOn;
     }
 
+    /// <summary>Its value stays inside 0..1, Unity's default minValue and maxValue.</summary>
     public class Slider : Selectable
     {
-        public float value;
+        float m_Value;
+
+        public float value
+        {
+            get { return m_Value; }
+            set { m_Value = Mathf.Max(0, Mathf.Min(1, value)); }
+        }
     }
 
     public class ScrollRect : MonoBehaviour
