@@ -128,8 +128,8 @@ public class BoardLooper : LoopObject {
 
         Board br = objTr.GetComponent<Board>();
 
-        // Each spawn adds its rows and uses one. While more than one is left, RandomNext[0] is
-        // spawned as filler.
+        // Each spawn adds its rows and uses one. While any row is left, RandomNext[0] is spawned as
+        // filler.
         m_Occupied += br.OccupyY;
 
         m_CurrBoards++;
@@ -168,7 +168,7 @@ public class BoardLooper : LoopObject {
         }
             m_Occupied--;
 
-        if (m_Occupied > 1) {
+        if (m_Occupied > 0) {
             Next = RandomNext[0].gameObject;
         } else {
 

@@ -15,12 +15,15 @@ public class GameStart : MonoBehaviour {
     void Awake()
     {
 
-        // Each fresh start clears the run's score, coins and coin points; HighScore is left alone.
+        // Each fresh start clears the run's score, coins, coin points, game over and box; HighScore is
+        // left alone.
         Game.Singleton.GameType = GameType;
 
         Game.Singleton.Score = 0;
         Game.Singleton.Coin = 0;
         Game.Singleton.CoinPrice = 0;
+        Game.Singleton.IsGameOver = false;
+        Game.Singleton.CurrHaveBox = false;
 
     }
     void Start () 

@@ -31,18 +31,20 @@ public class RuleTests : GameTest
                 level = looper.Level;
                 levelUps.Add(spawned.Count);
             }
-            return spawned.Count >= 60;
-        }));
+            return spawned.Count >= 150;
+        }, 12000));
 
         Assert.Equal(new[] { 10, 15, 20 }, levelUps.Take(3));
         string[] names = spawned.Select(b => b.name).ToArray();
-        Assert.Contains("Delivery", names);
+        int fillers = looper.RandomNext.First(b => b.name == "Delivery").OccupyY - 1;
+        Assert.True(names.Count(n => n == "Delivery") > 1);
         for (int i = 1; i < names.Length; i++)
         {
-            if (names[i - 1] == "Delivery")
-                Assert.Equal("Gap", names[i]);
+            int after = Math.Min(fillers, names.Length - 1 - i);
+            if (names[i] == "Delivery")
+                Assert.Equal(Enumerable.Repeat("Gap", after), names.Skip(i + 1).Take(after));
             else if (names[i] == "Gap")
-                Assert.Equal("Gap", names[i - 1]);
+                Assert.Contains("Delivery", names.Skip(i - fillers).Take(fillers));
         }
         Assert.Equal("Board", names.GroupBy(n => n).OrderByDescending(g => g.Count()).First().Key);
         foreach (Board b in spawned.Skip(2).Where(b => b))
@@ -140,6 +142,21 @@ public class RuleTests : GameTest
         Run("load 0\nframes 3\nclick Ghost\nframes 110");
         Assert.True(G.IsMainPlayer(Find("Ghost").GetComponent<Player>()));
         Assert.Null(Find("Player"));
+    }
+
+    [Fact]
+    public void GameStart_ClearsAGameOverLeftWithCancelSoTheNextRunMovesAndEnds()
+    {
+        Play();
+        Run("hit Player Top\nframes 2\naxis Cancel 1\nframes 1\naxis Cancel 0\nframes 1\naxis Cancel 1\nframes 1\naxis Cancel 0");
+        Assert.True(Until(() => Engine.SceneName == "patchUI", 60));
+        Run("click Start");
+        Assert.True(Until(() => Engine.SceneName == "title" && Find("ScreenFader(Clone)") == null, 100));
+
+        Play();
+        Run("axis Horizontal 1\nframes 5\naxis Horizontal 0\nhit Player Top\nframes 2");
+        Assert.True(P1.transform.position.x > 0);
+        Assert.NotNull(Find("ScorePanel(Clone)"));
     }
 
     [Fact]
