@@ -384,6 +384,8 @@ public static partial class Host
         Player p = player("Player", 10, null, null);
         GameObject camera = at(make("Camera"), 0, 5, -8);
         add<Camera>(camera);
+        add<Canvas>(ui("ScoreCanvas", camera.transform));
+        p.ScoreCanvas = "Camera/ScoreCanvas";
         RayController rays = add<RayController>(camera);
         rays.SeeRayFromLow = at(make("Low", camera.transform), 0, -1, 0).transform;
         rays.SeeRayFromHigh = at(make("High", camera.transform), 0, 1, 0).transform;
@@ -430,6 +432,8 @@ public static partial class Host
         GameObject chest = at(make("Chest", null, 4), 0, 3, 8);
         chest.tag = "CoinDest";
         box(chest, Vector3.one, true);
+
+        box(at(make("DeadZone", null, 17), 0, -2, 7.5f), new Vector3(3, 1, 2), true);
 
         GameObject exit = at(make("Exit"), 0, 0, 9);
         box(exit, Vector3.one, true);

@@ -389,15 +389,26 @@ public class JobTests : GameTest
         Assert.Null(Find("HighScorePanel(Clone)"));
         Assert.Null(Find("Sign/Icon"));
 
+        Run("hit Player Box\nframes 10\nhit Box Chest\nframes 1");
+        Assert.Null(Find("Box"));
+        Assert.True(G.HaveBox && G.CurrHaveBox);
+
+        Run("frames 15\nhit Player DeadZone\nframes 2");
+        Assert.Equal("100", Find("ScorePanel(Clone)/LbDepth").GetComponent<Text>().text);
+        Assert.Equal(new[] { G.Score, 100 }, new[] { G.HighScore, G.HighLevel });
+        Run("click ScorePanel(Clone)/OK\nframes 2");
+        Assert.Equal("patchUI_ static_", Engine.SceneName);
+        Assert.Equal(G.Score.ToString(), Find("UICanvas/HighScore").GetComponent<Text>().text);
+
+        Run("click Start");
+        Assert.True(Until(() => Engine.SceneName == "title" && Find("ScreenFader(Clone)") == null, 100));
+        Play();
+        ToOver();
         Run("hit Player Door/Frame\nframes 1");
         Assert.True(Find("Door").GetComponent<Animator>().GetBool("IsOpen"));
         Assert.Null(Find("Door/DoorLight"));
         Run("frames 15");
         Assert.NotNull(Find("Door/DoorLight"));
         Assert.False(Find("Door/Frame").GetComponent<Collider>().enabled);
-
-        Run("hit Player Box\nframes 10\nhit Box Chest\nframes 1");
-        Assert.Null(Find("Box"));
-        Assert.True(G.HaveBox && G.CurrHaveBox);
     }
 }
