@@ -60,16 +60,10 @@ public static partial class Host
                     break;
                 case "hit":
                 case "leave":
-                    GameObject a = find(w[1]), b = find(w[2]);
-                    foreach (GameObject g in new[] { a, b })
-                    {
-                        if (g.GetComponent<Collider>() == null)
-                            return g.name + " has no collider: no contact\n";
-                    }
-                    if (w[0] == "hit")
-                        Engine.Contact(a, b);
-                    else
-                        Engine.Separate(a, b);
+                    GameObject bare = w[0] == "hit" ? Engine.Contact(find(w[1]), find(w[2]))
+                        : Engine.Separate(find(w[1]), find(w[2]));
+                    if (bare != null)
+                        return bare.name + " has no collider: no contact\n";
                     break;
                 case "click":
                     find(w[1]).GetComponent<Button>().onClick.Invoke();

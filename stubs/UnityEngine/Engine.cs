@@ -98,21 +98,26 @@ namespace UnityEngine
             return s_Objects.Where(g => !g.m_Destroyed).ToArray();
         }
 
-        /// <summary>Two objects start touching: trigger messages when either collider is a trigger, else collision ones.</summary>
-        public static void Contact(GameObject a, GameObject b)
+        /// <summary>
+        /// Two objects start touching: trigger messages when either collider is a trigger, else collision ones.
+        /// Only colliders touch: returns the object that has none, and sends nothing, else null.
+        /// </summary>
+        public static GameObject Contact(GameObject a, GameObject b)
         {
-            touch(a, b, "Enter");
+            return touch(a, b, "Enter");
         }
 
-        public static void Separate(GameObject a, GameObject b)
+        public static GameObject Separate(GameObject a, GameObject b)
         {
-            touch(a, b, "Exit");
+            return touch(a, b, "Exit");
         }
 
-        static void touch(GameObject a, GameObject b, string what)
+        static GameObject touch(GameObject a, GameObject b, string what)
         {
             Collider ca = a.GetComponent<Collider>(), cb = b.GetComponent<Collider>();
-            if ((ca != null && ca.isTrigger) || (cb != null && cb.isTrigger))
+            if (ca == null || cb == null)
+                return ca == null ? a : b;
+            if (ca.isTrigger || cb.isTrigger)
             {
                 a.SendMessage("OnTrigger" + what, cb, SendMessageOptions.DontRequireReceiver);
                 b.SendMessage("OnTrigger" + what, ca, SendMessageOptions.DontRequireReceiver);
@@ -122,6 +127,7 @@ namespace UnityEngine
                 a.SendMessage("OnCollision" + what, new Collision(cb), SendMessageOptions.DontRequireReceiver);
                 b.SendMessage("OnCollision" + what, new Collision(ca), SendMessageOptions.DontRequireReceiver);
             }
+            return null;
         }
 
         public static void Frames(int count)
