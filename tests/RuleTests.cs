@@ -65,8 +65,15 @@ public class RuleTests : GameTest
         BoardLooper looper = G.LevelObj;
         ObjScroller scroller = looper.GetComponent<ObjScroller>();
         float scrolled = 0;
+        // Adds the scroll of the frame that Until runs next, unless the scroll is done.
+        Func<bool, bool> scroll = done =>
+        {
+            if (!done)
+                scrolled += scroller.Velocity.y;
+            return done;
+        };
         Board first = Boards[0];
-        Assert.True(Until(() => !first || (scrolled += scroller.Velocity.y) < 0));
+        Assert.True(Until(() => scroll(!first)));
         float start = scrolled;
         Assert.InRange(start, 5.6f, 6.2f);
 
@@ -74,7 +81,7 @@ public class RuleTests : GameTest
         Assert.True(Until(() =>
         {
             seen.AddRange(Boards.Except(seen));
-            return scrolled > start + 2.5f * looper.NextSize || (scrolled += scroller.Velocity.y) < 0;
+            return scroll(scrolled > start + 2.5f * looper.NextSize);
         }));
         Assert.Equal(2, seen.Count(b => !b));
     }
