@@ -122,11 +122,8 @@ public class Board : MonoBehaviour {
     protected virtual void OnCollisionExit(Collision c) {
 
         if (c.collider == null) {
-            Player p = c.collider.GetComponent<Player>();
-            if (p != null) {
-                p.ExtraVelocity = Vector3.zero;
-                m_CurrPlayer.Remove(p);
-            }
+            // A destroyed collider names no player; players destroyed with it leave the list.
+            m_CurrPlayer.RemoveAll(p => p == null);
             return;
         }
 

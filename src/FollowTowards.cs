@@ -15,8 +15,8 @@ public class FollowTowards : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
         Following = true;
-        if (DisableTime == 0)
-            IsStopable = false;
+        if (DisableTime != 0)
+            IsStopable = true;
     }
 
     void Start() {

@@ -24,7 +24,7 @@ using UnityEngine;
 		protected override void OnCollisionExit (Collision c)
 		{
 			// Unparented before the base class forgets the player.
-			Player coPlayer = c.collider.GetComponent<Player> ();
+			Player coPlayer = c.collider != null ? c.collider.GetComponent<Player> () : null;
 
 			if (coPlayer != null)
 				coPlayer.GetComponent<Transform> ().SetParent (null, true);

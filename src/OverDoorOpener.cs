@@ -21,7 +21,7 @@ public class OverDoorOpener : MonoBehaviour {
 	{
 		// Opens only if no box was taken this run, and disabling this component prevents a second
 		// light show.
-		if (c.collider.gameObject.layer == 10 && !Game.Singleton.CurrHaveBox) {
+		if (enabled && c.collider.gameObject.layer == 10 && !Game.Singleton.CurrHaveBox) {
 			DoorAni.SetBool ("IsOpen", true);
 
 			// Runs on the player so the delay survives even if this object is destroyed meanwhile.

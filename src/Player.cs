@@ -353,6 +353,13 @@ public class Player : MonoBehaviour
         {
             WWW www = new WWW(RecordFile);
             yield return www;
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogWarning("Record download failed:" + www.error);
+                m_IsLoadingRecord = false;
+                StartCoroutine(returnMain());
+                yield break;
+            }
             buff = www.bytes;
             using (var ms = new MemoryStream(buff))
             {
@@ -467,7 +474,7 @@ public class Player : MonoBehaviour
             }
             ms.Position = 0;
             MemoryStream ms2 = Zipper.Zip(ms);
-            PlayerPrefs.SetString(RecordFile, System.Convert.ToBase64String(ms2.GetBuffer()));
+            PlayerPrefs.SetString(RecordFile, System.Convert.ToBase64String(ms2.ToArray()));
             bw.Close();ms2.Close();
         }
         // The flag is cleared before handing over to Game.GameOver for the next run.

@@ -33,7 +33,7 @@ public class RayController : MonoBehaviour
             Ray highR = new Ray(SeeRayFromHigh.position, r);
             // Looks up only when no high ray to any target is blocked, and looks down when any low
             // ray is blocked.
-            lookUp &= !Physics.Raycast(highR,d.magnitude, BlockLayer);
+            lookUp &= !Physics.Raycast(highR,r.magnitude, BlockLayer);
             lookDown |= Physics.Raycast(lowR, d.magnitude, BlockLayer);
         }
         if (lookUp)

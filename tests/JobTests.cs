@@ -213,7 +213,8 @@ public class JobTests : GameTest
         Assert.Equal("OK", EventSystem.current.currentSelectedGameObject.name);
 
         Run("click ScorePanel(Clone)/OK\nframes 1");
-        Assert.NotEmpty(PlayerPrefs.GetString("record"));
+        byte[] record = Convert.FromBase64String(PlayerPrefs.GetString("record"));
+        Assert.Equal(0x06054b50, BitConverter.ToInt32(record, record.Length - 22));
         Assert.Equal("patchUI_ static_", Engine.SceneName);
     }
 
@@ -282,6 +283,9 @@ public class JobTests : GameTest
             }, 1000));
             Assert.Equal(seed, G.ForceLevelSeed);
         }
+        Run("load 0\nframes 3\nclick Ghost\nframes 1");
+        Find("Ghost").GetComponent<Player>().RecordFile = url + "record";
+        Assert.True(Until(() => { Thread.Sleep(2); return G.LevelObj && Time.timeScale == 1; }, 1000));
 
         Run("load 0\nframes 3\nclick Ghost\nframes 90");
         Assert.False(G.LevelObj);
@@ -300,6 +304,7 @@ public class JobTests : GameTest
         Assert.NotNull(Find("UICanvas/NewHighIcon"));
         Assert.True(Find("UICanvas/HaveNoBox").GetComponent<Toggle>().isOn);
         Assert.Equal("Start", EventSystem.current.currentSelectedGameObject.name);
+        Assert.True(Until(() => !Find("Camera").GetComponent<FollowTowards>().enabled, 101));
 
         Run("axis Cancel 1\nframes 5");
         Assert.NotNull(Find("UICanvas/QuitImg"));

@@ -12,7 +12,7 @@ public class RecordTests
         byte[] record = new byte[300];
         new Random(7).NextBytes(record);
         MemoryStream ms = new MemoryStream(record);
-        string save = Convert.ToBase64String(Zipper.Zip(ms).GetBuffer());
+        string save = Convert.ToBase64String(Zipper.Zip(ms).ToArray());
 
         MemoryStream back = Zipper.Unzip(new MemoryStream(Convert.FromBase64String(save)));
 

@@ -150,7 +150,7 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Downloads with HttpClient; done once downloaded.</summary>
+    /// <summary>Downloads with HttpClient; done once downloaded or failed, with the failure in error.</summary>
     public class WWW
     {
         static HttpClient s_Client = new HttpClient();
@@ -160,6 +160,7 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Task.IsCompleted; } }
         public byte[] bytes { get { return m_Task.IsCompletedSuccessfully ? m_Task.Result : new byte[0]; } }
+        public string error { get { return m_Task.IsCanceled ? "Request timeout" : m_Task.Exception?.GetBaseException().Message; } }
     }
 
     public class YieldInstruction { }
