@@ -178,12 +178,12 @@ public class BoardLooper : LoopObject {
             int idx = 0;
 
             while (dice > 0) {
-                Board article = RandomNext[idx];
+                Board board = RandomNext[idx];
 
-                dice -= m_ChanceDict[article.name];
+                dice -= m_ChanceDict[board.name];
 
                 if (dice <= 0) {
-                    Next = article.gameObject;
+                    Next = board.gameObject;
                 }
 
                 idx++;

@@ -12,11 +12,11 @@ public class GoldCoinGen : MonoBehaviour {
 		foreach (Transform t in s) {
 
 			GameObject coin = (GameObject)Instantiate (CoinPrefab);
-			Transform coinStr = coin.GetComponent<Transform>();
+			Transform coinTr = coin.GetComponent<Transform>();
 
-			coinStr.SetParent(s.parent);
+			coinTr.SetParent(s.parent);
 
-			coinStr.position = t.position;
+			coinTr.position = t.position;
 		}
 	}
 	

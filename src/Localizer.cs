@@ -15,10 +15,10 @@ public class Localizer : MonoBehaviour {
 
 	void changeLocalSprite(Sprite sp)
 	{
-		Image m_Image = GetComponent<Image>();
-        if (m_Image)
+		Image img = GetComponent<Image>();
+        if (img)
         {
-            m_Image.sprite = sp;
+            img.sprite = sp;
 		}
 	}
 }

@@ -18,17 +18,17 @@ public class LocalizerBtn : MonoBehaviour {
 	void changeLocalSprite(Sprite sp, Sprite sph, Sprite spp, Sprite spd)
 	{
 		// The Image is optional; only the button sprite states need the required Button.
-		Image m_Image = GetComponent<Image>();
-        if (m_Image)
+		Image img = GetComponent<Image>();
+        if (img)
         {
-            m_Image.sprite = sp;
+            img.sprite = sp;
 		}
 		
-		Button m_Btn = GetComponent<Button>();
-        if (m_Btn)
+		Button btn = GetComponent<Button>();
+        if (btn)
         {
             // Replaces all three states; any left null shows no sprite override for that state.
-            m_Btn.spriteState = new SpriteState { highlightedSprite = sph, pressedSprite = spp, disabledSprite = spd };
+            btn.spriteState = new SpriteState { highlightedSprite = sph, pressedSprite = spp, disabledSprite = spd };
 		}
 	}
 }

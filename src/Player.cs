@@ -315,11 +315,11 @@ public class Player : MonoBehaviour
         {
             // The ray starts 1 unit above the feet, so distance - 1 is measured from the feet. The
             // cast length is LineLength + 1 to cover the same reach.
-            Ray r2 = new Ray(m_Trans.position + Vector3.up, Vector3.down);
-            RaycastHit hit2;
-            if (Physics.Raycast(r2, out hit2, LineLength + 1, 1 << 8 | 1 << 9 | 1 << 11 | 1 << 12))
+            Ray ray = new Ray(m_Trans.position + Vector3.up, Vector3.down);
+            RaycastHit hit;
+            if (Physics.Raycast(ray, out hit, LineLength + 1, 1 << 8 | 1 << 9 | 1 << 11 | 1 << 12))
             {
-                m_Line.SetPosition(1, Vector3.down * (hit2.distance - 1));
+                m_Line.SetPosition(1, Vector3.down * (hit.distance - 1));
             }
             else
             {
@@ -447,8 +447,8 @@ public class Player : MonoBehaviour
         GameObject totems = GameObject.Find("Totems");
         if (totems != null)
         {
-            Totem t3 = totems.GetComponent<Totem>();
-            t3.TurnOff();
+            Totem totem = totems.GetComponent<Totem>();
+            totem.TurnOff();
         }
     }
     public void ClickGameOver()

@@ -22,9 +22,9 @@ public class UI_ScorePanel : MonoBehaviour
 
         if( LbDepth != null )
         {
-            BoardLooper B = Game.Singleton.LevelObj;
+            BoardLooper level = Game.Singleton.LevelObj;
             // Falls back to showing 100 when there is no level object.
-            LbDepth.text = B? B.Level.ToString() : "100";
+            LbDepth.text = level? level.Level.ToString() : "100";
         }
 
         if( LbPrice != null )
