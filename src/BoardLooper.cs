@@ -59,7 +59,7 @@ public class BoardLooper : LoopObject {
 
         // Zero means no forced seed, so a random one is drawn and stored on Game.
         if (Game.Singleton.ForceLevelSeed == 0)
-            Game.Singleton.ForceLevelSeed = (int)UnityEngine.Random.Range(int.MinValue, int.MaxValue);
+            Game.Singleton.ForceLevelSeed = UnityEngine.Random.Range(int.MinValue, int.MaxValue);
         Random.seed = Game.Singleton.ForceLevelSeed;
     }
 
@@ -195,8 +195,7 @@ public class BoardLooper : LoopObject {
 
     public IEnumerable<Transform> FindDeeperBoard() {
         // Lazily evaluated, so it reflects transparency at the time it is enumerated.
-        IEnumerable<Transform> bds = m_ObjQueue.Where(t => !t.GetComponent<Board>().IsTransparent);
-        return bds;
+        return m_ObjQueue.Where(t => !t.GetComponent<Board>().IsTransparent);
     }
 
 }

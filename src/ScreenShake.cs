@@ -22,7 +22,7 @@ public class ScreenShake : MonoBehaviour {
         {
             frameTime += Time.deltaTime;
             // A new random offset is picked every 0.05 s, within ±shakeDelta (0.1) on x and y.
-            if (frameTime > (1 * fpsR))
+            if (frameTime > fpsR)
             {
                 frameTime = 0.0f;
                 owner.localPosition = new Vector3(shakeDelta * (-1f + 2f * (float)m_Ran.NextDouble()), shakeDelta * (-1f + 2f * (float)m_Ran.NextDouble()));
